@@ -107,6 +107,7 @@ public class ParkingChecker : MonoBehaviour
 
         PassengerHelper.GetComponent<PassengerHelper>().AllSittingPaths = SittingPaths;
         PassengerHelper.GetComponent<PassengerHelper>().PickFromOneLocation = PickFrom1Location;
+        PassengerHelper.GetComponent<PassengerHelper>().gamePlayContrRef = gamePlayContRef;
         // CaptainArived signals PassengerHelper that the vehicle is parked; the drop zone clears
         // it afterwards.
         PassengerHelper.GetComponent<PassengerHelper>().CaptainArived = true;

@@ -50,6 +50,12 @@ public class PassengerHelper : MonoBehaviour
     {
         if (CaptainArived && !MotionStart && PickFromOneLocation)
         {
+            // Each walk's end marks its passenger: seated while boarding, out once Drop is set.
+            foreach (Passenger p in Passengers)
+            {
+                p.Obj.GetComponent<splineMove>().movementEndEvent.AddListener(() => WalkEnded(p));
+            }
+
             // Each passenger needs a path index and a path tag that differ from the last pick.
             // Among the first PathLimit paths there must be two with different tags, or this loop
             // never exits.
@@ -151,6 +157,31 @@ public class PassengerHelper : MonoBehaviour
     }
 
    
+    /// <summary>
+    /// Drive is set once every passenger is seated. DropEnd is set once every passenger is out, and
+    /// Drop is cleared so the next pick-up starts fresh.
+    /// </summary>
+    void WalkEnded(Passenger p)
+    {
+        if (Drop)
+        {
+            p.DropEndReached = true;
+            if (System.Array.TrueForAll(Passengers, x => x.DropEndReached))
+            {
+                DropEnd = true;
+                Drop = false;
+            }
+        }
+        else
+        {
+            p.SeatReached = true;
+            if (System.Array.TrueForAll(Passengers, x => x.SeatReached))
+            {
+                Drive = true;
+            }
+        }
+    }
+
     /// <summary>
     /// Fades in, waits 0.7 s, then swaps the vehicle camera for the camera controller and fades
     /// out. After that it restores the controls and releases the handbrake.

@@ -83,11 +83,11 @@ public class PlayerSelection : MonoBehaviour
         {
             // Stops as soon as any one bar reaches its target, so the other bars can stop short of
             // theirs.
-            if (SelectionUI.speedBar.fillAmount < Players[Current].Speed / 100 && SelectionUI.handlingBar.fillAmount < Players[Current].Handling / 100 && SelectionUI.PowerBar.fillAmount < Players[Current].Power / 100)
+            if (SelectionUI.speedBar.fillAmount < Players[Current].Speed / 100f && SelectionUI.handlingBar.fillAmount < Players[Current].Handling / 100f && SelectionUI.PowerBar.fillAmount < Players[Current].Power / 100f)
             {
-                SelectionUI.speedBar.fillAmount = Mathf.Lerp(SelectionUI.speedBar.fillAmount, Players[Current].Speed / 100, lerpSpeed * Time.deltaTime);
-                SelectionUI.handlingBar.fillAmount = Mathf.Lerp(SelectionUI.handlingBar.fillAmount, Players[Current].Handling / 100, lerpSpeed * Time.deltaTime);
-                SelectionUI.PowerBar.fillAmount = Mathf.Lerp(SelectionUI.PowerBar.fillAmount, Players[Current].Power / 100, lerpSpeed * Time.deltaTime);
+                SelectionUI.speedBar.fillAmount = Mathf.Lerp(SelectionUI.speedBar.fillAmount, Players[Current].Speed / 100f, lerpSpeed * Time.deltaTime);
+                SelectionUI.handlingBar.fillAmount = Mathf.Lerp(SelectionUI.handlingBar.fillAmount, Players[Current].Handling / 100f, lerpSpeed * Time.deltaTime);
+                SelectionUI.PowerBar.fillAmount = Mathf.Lerp(SelectionUI.PowerBar.fillAmount, Players[Current].Power / 100f, lerpSpeed * Time.deltaTime);
             }
             else
             {

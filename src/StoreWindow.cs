@@ -11,10 +11,12 @@ public class StoreWindow : MonoBehaviour
 
     void OnEnable()
     {
+        PurchaseHandler.ItemPurchaseSuccessfully += StoreItemsPurchase;
     }
 
     void OnDisable()
     {
+        PurchaseHandler.ItemPurchaseSuccessfully -= StoreItemsPurchase;
     }
 
     public void StoreItemsPurchase(string itemname, string itemId)

@@ -1,0 +1,122 @@
+// Stand-in for the Audience Network Unity SDK and its NativeAdScene: no ad service, answers at once.
+#pragma warning disable 9113
+using UnityEngine;
+using AdStandIns;
+
+namespace AudienceNetwork;
+
+public delegate void FBAdViewBridgeCallback();
+public delegate void FBAdViewBridgeErrorCallback(string error);
+public delegate void FBInterstitialAdBridgeCallback();
+public delegate void FBInterstitialAdBridgeErrorCallback(string error);
+
+public enum AdSize { BANNER_HEIGHT_50 }
+
+public enum AdPosition { TOP, BOTTOM, CUSTOM }
+
+public class AdView(string placementId, AdSize size)
+{
+    public FBAdViewBridgeCallback AdViewDidLoad, AdViewWillLogImpression, AdViewDidClick;
+    public FBAdViewBridgeErrorCallback AdViewDidFailWithError;
+    bool disposed;
+
+    public static implicit operator bool(AdView v)
+    {
+        return (object)v != null && !v.disposed;
+    }
+
+    public void Register(GameObject gameObject)
+    {
+    }
+
+    public void LoadAd()
+    {
+        if (AdFill.Load("AudienceNetwork", "banner", AdFill.AudienceNetwork))
+        {
+            AdViewDidLoad?.Invoke();
+        }
+        else
+        {
+            AdViewDidFailWithError?.Invoke("No fill");
+        }
+    }
+
+    public bool Show(AdPosition position)
+    {
+        if (disposed)
+        {
+            return false;
+        }
+        AdFill.Log("AudienceNetwork", "show banner " + position);
+        return true;
+    }
+
+    public void Dispose()
+    {
+        AdFill.Log("AudienceNetwork", "dispose banner");
+        disposed = true;
+    }
+}
+
+public class InterstitialAd(string placementId)
+{
+    public FBInterstitialAdBridgeCallback InterstitialAdDidLoad, InterstitialAdWillLogImpression, InterstitialAdDidClick, interstitialAdDidClose, interstitialAdActivityDestroyed;
+    public FBInterstitialAdBridgeErrorCallback InterstitialAdDidFailWithError;
+    bool loaded;
+
+    public void Register(GameObject gameObject)
+    {
+    }
+
+    public void LoadAd()
+    {
+        loaded = AdFill.Load("AudienceNetwork", "interstitial", AdFill.AudienceNetwork);
+        if (loaded)
+        {
+            InterstitialAdDidLoad?.Invoke();
+        }
+        else
+        {
+            InterstitialAdDidFailWithError?.Invoke("No fill");
+        }
+    }
+
+    public bool Show()
+    {
+        if (!loaded)
+        {
+            return false;
+        }
+        loaded = false;
+        AdFill.Log("AudienceNetwork", "show interstitial");
+        InterstitialAdWillLogImpression?.Invoke();
+        interstitialAdDidClose?.Invoke();
+        return true;
+    }
+
+    public void Dispose()
+    {
+        AdFill.Log("AudienceNetwork", "dispose interstitial");
+        loaded = false;
+    }
+}
+
+public class NativeAdScene : MonoBehaviour
+{
+    public static NativeAdScene instance;
+    public bool adShown;
+
+    void Awake()
+    {
+        instance = this;
+    }
+
+    public void ShowAd()
+    {
+        adShown = AdFill.Load("AudienceNetwork", "native", AdFill.AudienceNetwork);
+        if (adShown)
+        {
+            AdFill.Log("AudienceNetwork", "show native");
+        }
+    }
+}

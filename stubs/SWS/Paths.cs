@@ -1,0 +1,90 @@
+// Stand-in for Simple Waypoint System (SWS): waypoint paths and walkers.
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace SWS
+{
+    public class PathManager : MonoBehaviour
+    {
+        public Transform[] waypoints;
+    }
+
+    public class splineMove : MonoBehaviour
+    {
+        public PathManager pathContainer;
+        public float speed;
+        public bool reverse, moveToPath;
+        public UnityEvent movementEndEvent = new UnityEvent();
+        int next;
+        bool moving, paused;
+        float stopIn;
+
+        public void StartMove()
+        {
+            Transform[] w = pathContainer.waypoints;
+            next = reverse ? w.Length - 1 : 0;
+            if (!moveToPath) transform.position = w[next].position;
+            moving = true;
+            paused = false;
+            stopIn = 0f;
+        }
+
+        public void Pause(float seconds = 0f)
+        {
+            stopIn = seconds;
+            paused = seconds <= 0f;
+        }
+
+        public void Resume()
+        {
+            paused = false;
+            stopIn = 0f;
+        }
+
+        public void ChangeSpeed(float value)
+        {
+            speed = value;
+        }
+
+        void Update()
+        {
+            if (!moving || paused) return;
+            if (stopIn > 0f && (stopIn -= Time.deltaTime) <= 0f)
+            {
+                paused = true;
+                return;
+            }
+            Transform[] w = pathContainer.waypoints;
+            float step = speed * Time.deltaTime;
+            while (moving)
+            {
+                Vector3 to = w[next].position - transform.position;
+                if (to.magnitude > step)
+                {
+                    transform.position += to.normalized * step;
+                    return;
+                }
+                transform.position = w[next].position;
+                step -= to.magnitude;
+                if (next == (reverse ? 0 : w.Length - 1))
+                {
+                    moving = false;
+                    movementEndEvent.Invoke();
+                }
+                else
+                {
+                    next += reverse ? -1 : 1;
+                }
+            }
+        }
+    }
+
+    public class navMove : MonoBehaviour
+    {
+        public void Stop()
+        {
+            UnityEngine.AI.NavMeshAgent agent = GetComponent<UnityEngine.AI.NavMeshAgent>();
+            if (agent != null) agent.enabled = false;
+        }
+    }
+}
