@@ -506,6 +506,11 @@ public class AdsManager : MonoBehaviour
         }
 
         interstitial = new GoogleMobileAds.Api.InterstitialAd(adUnitId);
+        interstitial.OnAdLoaded += HandleOnAdLoaded;
+        interstitial.OnAdFailedToLoad += HandleOnAdFailedToLoad;
+        interstitial.OnAdOpening += HandleOnAdOpened;
+        interstitial.OnAdClosed += HandleOnAdClosed;
+        interstitial.OnAdLeavingApplication += HandleOnAdLeavingApplication;
         AdRequest request = null;
         if (PlayerPrefs.GetInt("GDPRPolicy") == 1)
         {
