@@ -305,7 +305,7 @@ public static class Scenes
         }).ToArray();
 
         game.TrafficObj = Make("Traffic");
-        Box("TrafficCar", game.TrafficObj.transform, new Vector3(4, 0, 25), new Vector3(2, 1.5f, 4), false, typeof(Rigidbody), typeof(NavMeshAgent), typeof(navMove));
+        Box("TrafficCar", game.TrafficObj.transform, new Vector3(4, 0, 25), new Vector3(2, 1.5f, 4), true, typeof(Rigidbody), typeof(NavMeshAgent), typeof(navMove));
 
         GroundMaterialManager ground = Add<GroundMaterialManager>("GroundMaterials");
         ground.groundMaterials = new[]
@@ -398,6 +398,7 @@ public static class Scenes
         PassengerHelper helper = Add<PassengerHelper>("PassengerHelper");
         helper.tag = "PassengerHelper";
         helper.PathLimit = 2;
+        helper.Passengers = new Passenger[0];
         helper.AnimSpeedControl = Panel("AnimSpeedControl", ui, false);
         Click("NormalSpeed", helper.AnimSpeedControl.transform, () => helper.AnimSpeed(1));
         Click("FastSpeed", helper.AnimSpeedControl.transform, () => helper.AnimSpeed(2));

@@ -52,11 +52,17 @@ public abstract class GameTest : IDisposable
     protected void ToMenu() => Run("click Agree", "wait 3.5");
 
     /// <summary>
-    /// From a new install through the menus into a level, past its 7 s brief.
+    /// From a new install through the menus into a level, past its 7 s brief; a later level is
+    /// unlocked as if won before.
     /// </summary>
-    protected GamePlayController ToLevel(int level, string mode = "Day", int vehicleNexts = 0)
+    protected GamePlayController ToLevel(int level, string mode = "Day", int vehicleNexts = 0, bool inMenu = false)
     {
-        ToMenu();
+        if (!inMenu) ToMenu();
+        if (UserData.Instance.UnlockedLevelIndex < level)
+        {
+            PlayerPrefs.SetInt("UnlockedLevelIndex", level);
+            UserData.Instance.LoadProgress();
+        }
         Run("click Play", "wait 0.5");
         for (int i = 0; i < vehicleNexts; i++) Run("click Next");
         Run("click Select", "wait 0.5", "call LevelSelection.PlayButton " + level, "click " + mode, "wait 8");
