@@ -9,6 +9,7 @@ public static class AppLovin
 
     public static void InitializeSdk()
     {
+        AdFill.Log("AppLovin", "initialize");
     }
 
     public static void SetUnityAdListener(string gameObjectName)
@@ -18,6 +19,7 @@ public static class AppLovin
 
     public static void SetHasUserConsent(string consent)
     {
+        AdFill.Log("AppLovin", "user consent " + consent);
     }
 
     public static void PreloadInterstitial()

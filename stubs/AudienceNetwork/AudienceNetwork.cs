@@ -3,120 +3,121 @@
 using UnityEngine;
 using AdStandIns;
 
-namespace AudienceNetwork;
-
-public delegate void FBAdViewBridgeCallback();
-public delegate void FBAdViewBridgeErrorCallback(string error);
-public delegate void FBInterstitialAdBridgeCallback();
-public delegate void FBInterstitialAdBridgeErrorCallback(string error);
-
-public enum AdSize { BANNER_HEIGHT_50 }
-
-public enum AdPosition { TOP, BOTTOM, CUSTOM }
-
-public class AdView(string placementId, AdSize size)
+namespace AudienceNetwork
 {
-    public FBAdViewBridgeCallback AdViewDidLoad, AdViewWillLogImpression, AdViewDidClick;
-    public FBAdViewBridgeErrorCallback AdViewDidFailWithError;
-    bool disposed;
+    public delegate void FBAdViewBridgeCallback();
+    public delegate void FBAdViewBridgeErrorCallback(string error);
+    public delegate void FBInterstitialAdBridgeCallback();
+    public delegate void FBInterstitialAdBridgeErrorCallback(string error);
 
-    public static implicit operator bool(AdView v)
-    {
-        return (object)v != null && !v.disposed;
-    }
+    public enum AdSize { BANNER_HEIGHT_50 }
 
-    public void Register(GameObject gameObject)
-    {
-    }
+    public enum AdPosition { TOP, BOTTOM, CUSTOM }
 
-    public void LoadAd()
+    public class AdView(string placementId, AdSize size)
     {
-        if (AdFill.Load("AudienceNetwork", "banner", AdFill.AudienceNetwork))
+        public FBAdViewBridgeCallback AdViewDidLoad, AdViewWillLogImpression, AdViewDidClick;
+        public FBAdViewBridgeErrorCallback AdViewDidFailWithError;
+        bool disposed;
+
+        public static implicit operator bool(AdView v)
         {
-            AdViewDidLoad?.Invoke();
+            return (object)v != null && !v.disposed;
         }
-        else
+
+        public void Register(GameObject gameObject)
         {
-            AdViewDidFailWithError?.Invoke("No fill");
         }
-    }
 
-    public bool Show(AdPosition position)
-    {
-        if (disposed)
+        public void LoadAd()
         {
-            return false;
+            if (AdFill.Load("AudienceNetwork", "banner", AdFill.AudienceNetwork))
+            {
+                AdViewDidLoad?.Invoke();
+            }
+            else
+            {
+                AdViewDidFailWithError?.Invoke("No fill");
+            }
         }
-        AdFill.Log("AudienceNetwork", "show banner " + position);
-        return true;
-    }
 
-    public void Dispose()
-    {
-        AdFill.Log("AudienceNetwork", "dispose banner");
-        disposed = true;
-    }
-}
-
-public class InterstitialAd(string placementId)
-{
-    public FBInterstitialAdBridgeCallback InterstitialAdDidLoad, InterstitialAdWillLogImpression, InterstitialAdDidClick, interstitialAdDidClose, interstitialAdActivityDestroyed;
-    public FBInterstitialAdBridgeErrorCallback InterstitialAdDidFailWithError;
-    bool loaded;
-
-    public void Register(GameObject gameObject)
-    {
-    }
-
-    public void LoadAd()
-    {
-        loaded = AdFill.Load("AudienceNetwork", "interstitial", AdFill.AudienceNetwork);
-        if (loaded)
+        public bool Show(AdPosition position)
         {
-            InterstitialAdDidLoad?.Invoke();
+            if (disposed)
+            {
+                return false;
+            }
+            AdFill.Log("AudienceNetwork", "show banner " + position);
+            return true;
         }
-        else
+
+        public void Dispose()
         {
-            InterstitialAdDidFailWithError?.Invoke("No fill");
+            AdFill.Log("AudienceNetwork", "dispose banner");
+            disposed = true;
         }
     }
 
-    public bool Show()
+    public class InterstitialAd(string placementId)
     {
-        if (!loaded)
+        public FBInterstitialAdBridgeCallback InterstitialAdDidLoad, InterstitialAdWillLogImpression, InterstitialAdDidClick, interstitialAdDidClose, interstitialAdActivityDestroyed;
+        public FBInterstitialAdBridgeErrorCallback InterstitialAdDidFailWithError;
+        bool loaded;
+
+        public void Register(GameObject gameObject)
         {
-            return false;
         }
-        loaded = false;
-        AdFill.Log("AudienceNetwork", "show interstitial");
-        InterstitialAdWillLogImpression?.Invoke();
-        interstitialAdDidClose?.Invoke();
-        return true;
-    }
 
-    public void Dispose()
-    {
-        AdFill.Log("AudienceNetwork", "dispose interstitial");
-        loaded = false;
-    }
-}
-
-public class NativeAdScene : MonoBehaviour
-{
-    public static NativeAdScene instance;
-    public bool adShown;
-
-    void Awake()
-    {
-        instance = this;
-    }
-
-    public void ShowAd()
-    {
-        adShown = AdFill.Load("AudienceNetwork", "native", AdFill.AudienceNetwork);
-        if (adShown)
+        public void LoadAd()
         {
-            AdFill.Log("AudienceNetwork", "show native");
+            loaded = AdFill.Load("AudienceNetwork", "interstitial", AdFill.AudienceNetwork);
+            if (loaded)
+            {
+                InterstitialAdDidLoad?.Invoke();
+            }
+            else
+            {
+                InterstitialAdDidFailWithError?.Invoke("No fill");
+            }
+        }
+
+        public bool Show()
+        {
+            if (!loaded)
+            {
+                return false;
+            }
+            loaded = false;
+            AdFill.Log("AudienceNetwork", "show interstitial");
+            InterstitialAdWillLogImpression?.Invoke();
+            interstitialAdDidClose?.Invoke();
+            return true;
+        }
+
+        public void Dispose()
+        {
+            AdFill.Log("AudienceNetwork", "dispose interstitial");
+            loaded = false;
+        }
+    }
+
+    public class NativeAdScene : MonoBehaviour
+    {
+        public static NativeAdScene instance;
+        public bool adShown;
+
+        void Awake()
+        {
+            instance = this;
+        }
+
+        public void ShowAd()
+        {
+            adShown = AdFill.Load("AudienceNetwork", "native", AdFill.AudienceNetwork);
+            if (adShown)
+            {
+                AdFill.Log("AudienceNetwork", "show native");
+            }
         }
     }
 }

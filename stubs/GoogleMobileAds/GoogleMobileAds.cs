@@ -3,100 +3,101 @@
 using System;
 using AdStandIns;
 
-namespace GoogleMobileAds.Api;
-
-public enum AdSize { SmartBanner }
-
-public enum AdPosition { Top }
-
-public class AdRequest
+namespace GoogleMobileAds.Api
 {
-    public class Builder
+    public enum AdSize { SmartBanner }
+
+    public enum AdPosition { Top }
+
+    public class AdRequest
     {
-        public Builder AddExtra(string key, string value)
+        public class Builder
         {
-            return this;
-        }
+            public Builder AddExtra(string key, string value)
+            {
+                return this;
+            }
 
-        public AdRequest Build()
-        {
-            return new AdRequest();
-        }
-    }
-}
-
-public class AdFailedToLoadEventArgs : EventArgs
-{
-    public string Message;
-}
-
-public class BannerView(string adUnitId, AdSize size, AdPosition position)
-{
-    bool loaded;
-
-    public void LoadAd(AdRequest request)
-    {
-        loaded = AdFill.Load("AdMob", "banner", AdFill.AdMob);
-    }
-
-    public void Show()
-    {
-        if (loaded)
-        {
-            AdFill.Log("AdMob", "show banner");
+            public AdRequest Build()
+            {
+                return new AdRequest();
+            }
         }
     }
 
-    public void Hide()
+    public class AdFailedToLoadEventArgs : EventArgs
     {
-        AdFill.Log("AdMob", "hide banner");
+        public string Message;
     }
 
-    public void Destroy()
+    public class BannerView(string adUnitId, AdSize size, AdPosition position)
     {
-        AdFill.Log("AdMob", "destroy banner");
-        loaded = false;
-    }
-}
+        bool loaded;
 
-public class InterstitialAd(string adUnitId)
-{
-    bool loaded;
-    public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed, OnAdLeavingApplication;
-    public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-
-    public void LoadAd(AdRequest request)
-    {
-        loaded = AdFill.Load("AdMob", "interstitial", AdFill.AdMob);
-        if (loaded)
+        public void LoadAd(AdRequest request)
         {
-            OnAdLoaded?.Invoke(this, EventArgs.Empty);
+            loaded = AdFill.Load("AdMob", "banner", AdFill.AdMob);
         }
-        else
+
+        public void Show()
         {
-            OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+            if (loaded)
+            {
+                AdFill.Log("AdMob", "show banner");
+            }
         }
-    }
 
-    public bool IsLoaded()
-    {
-        return loaded;
-    }
-
-    public void Show()
-    {
-        if (loaded)
+        public void Hide()
         {
+            AdFill.Log("AdMob", "hide banner");
+        }
+
+        public void Destroy()
+        {
+            AdFill.Log("AdMob", "destroy banner");
             loaded = false;
-            AdFill.Log("AdMob", "show interstitial");
-            OnAdOpening?.Invoke(this, EventArgs.Empty);
-            OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }
 
-    public void Destroy()
+    public class InterstitialAd(string adUnitId)
     {
-        AdFill.Log("AdMob", "destroy interstitial");
-        loaded = false;
+        bool loaded;
+        public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed, OnAdLeavingApplication;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+
+        public void LoadAd(AdRequest request)
+        {
+            loaded = AdFill.Load("AdMob", "interstitial", AdFill.AdMob);
+            if (loaded)
+            {
+                OnAdLoaded?.Invoke(this, EventArgs.Empty);
+            }
+            else
+            {
+                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+            }
+        }
+
+        public bool IsLoaded()
+        {
+            return loaded;
+        }
+
+        public void Show()
+        {
+            if (loaded)
+            {
+                loaded = false;
+                AdFill.Log("AdMob", "show interstitial");
+                OnAdOpening?.Invoke(this, EventArgs.Empty);
+                OnAdClosed?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        public void Destroy()
+        {
+            AdFill.Log("AdMob", "destroy interstitial");
+            loaded = false;
+        }
     }
 }

@@ -2,45 +2,46 @@
 using AdStandIns;
 using UnityEngine.Events;
 
-namespace UnityEngine.Purchasing;
-
-public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
-
-public class ProductDefinition
+namespace UnityEngine.Purchasing
 {
-    public string id;
-}
+    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
 
-public class Product(string id)
-{
-    public ProductDefinition definition = new() { id = id };
-}
-
-[RequireComponent(typeof(UI.Button))]
-public class IAPButton : MonoBehaviour
-{
-    [System.Serializable]
-    public class OnPurchaseCompletedEvent : UnityEvent<Product>
+    public class ProductDefinition
     {
+        public string id;
     }
 
-    [System.Serializable]
-    public class OnPurchaseFailedEvent : UnityEvent<Product, PurchaseFailureReason>
+    public class Product(string id)
     {
+        public ProductDefinition definition = new() { id = id };
     }
 
-    public string productId;
-    public OnPurchaseCompletedEvent onPurchaseComplete = new();
-    public OnPurchaseFailedEvent onPurchaseFailed = new();
-
-    void Start()
+    [RequireComponent(typeof(UI.Button))]
+    public class IAPButton : MonoBehaviour
     {
-        GetComponent<UI.Button>().onClick.AddListener(PurchaseProduct);
-    }
+        [System.Serializable]
+        public class OnPurchaseCompletedEvent : UnityEvent<Product>
+        {
+        }
 
-    public void PurchaseProduct()
-    {
-        AdFill.Log("IAP", "purchase " + productId + ": PaymentDeclined");
-        onPurchaseFailed.Invoke(new Product(productId), PurchaseFailureReason.PaymentDeclined);
+        [System.Serializable]
+        public class OnPurchaseFailedEvent : UnityEvent<Product, PurchaseFailureReason>
+        {
+        }
+
+        public string productId;
+        public OnPurchaseCompletedEvent onPurchaseComplete = new();
+        public OnPurchaseFailedEvent onPurchaseFailed = new();
+
+        void Start()
+        {
+            GetComponent<UI.Button>().onClick.AddListener(PurchaseProduct);
+        }
+
+        public void PurchaseProduct()
+        {
+            AdFill.Log("IAP", "purchase " + productId + ": PaymentDeclined");
+            onPurchaseFailed.Invoke(new Product(productId), PurchaseFailureReason.PaymentDeclined);
+        }
     }
 }

@@ -2,45 +2,41 @@
 using System.Collections.Generic;
 using AdStandIns;
 
-namespace UnityEngine.Advertisements;
-
-public class MetaData(string category)
+namespace UnityEngine.Advertisements
 {
-    public string category = category;
-    internal Dictionary<string, object> values = new();
-
-    public void Set(string key, object value)
+    public class MetaData(string category)
     {
-        values[key] = value;
+        public string category = category;
+        internal Dictionary<string, object> values = new();
+
+        public void Set(string key, object value)
+        {
+            values[key] = value;
+        }
     }
 
-    public object Get(string key)
+    public static class Advertisement
     {
-        return values.GetValueOrDefault(key);
-    }
-}
+        static bool initialized;
 
-public static class Advertisement
-{
-    static bool initialized;
+        public static void Initialize(string gameId)
+        {
+            initialized = true;
+        }
 
-    public static void Initialize(string gameId)
-    {
-        initialized = true;
-    }
+        public static bool IsReady()
+        {
+            return initialized && AdFill.UnityAds;
+        }
 
-    public static bool IsReady()
-    {
-        return initialized && AdFill.UnityAds;
-    }
+        public static void Show()
+        {
+            AdFill.Log("UnityAds", "show video");
+        }
 
-    public static void Show()
-    {
-        AdFill.Log("UnityAds", "show video");
-    }
-
-    public static void SetMetaData(MetaData metaData)
-    {
-        AdFill.Log("UnityAds", "metadata " + metaData.category + " " + string.Join(" ", metaData.values));
+        public static void SetMetaData(MetaData metaData)
+        {
+            AdFill.Log("UnityAds", "metadata " + metaData.category + " " + string.Join(" ", metaData.values));
+        }
     }
 }
