@@ -49,7 +49,7 @@ public abstract class GameTest : IDisposable
 
     protected static int Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex;
 
-    protected void ToMenu() => Run("click Agree", "wait 3.5");
+    protected void ToMenu() => Run("wait 0.1", "click Agree", "wait 3.5");
 
     /// <summary>
     /// From a new install through the menus into a level, past its 7 s brief; a later level is

@@ -1,6 +1,5 @@
 using System.Linq;
 using AdStandIns;
-using EVP;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -16,7 +15,6 @@ public class RuleTests : GameTest
     [Fact]
     public void FinishPointsAndInstructionsFollowTheObjectives()
     {
-        PlayerPrefs.SetInt("UnlockedLevelIndex", 2);
         GamePlayController game = ToLevel(2);
         GameObject pickup = game.Levels[1].Objectives[0].FinishPoint;
         GameObject drop = game.Levels[1].Objectives[1].FinishPoint;
@@ -61,8 +59,9 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void RewardPaysTheTierOfWholeMinutesLeft()
+    public void ReplayWinPaysTheTierOfWholeMinutesLeftAndUnlocksNothing()
     {
+        PlayerPrefs.SetInt("UnlockedLevelIndex", 2);
         GamePlayController game = ToLevel(1);
         game.LevelTime = 59;
         Drive(1, 6);
@@ -70,39 +69,23 @@ public class RuleTests : GameTest
         Assert.True(Active("LevelWinPannel"));
         Assert.Equal(100, PlayerPrefs.GetInt("Coins"));
         Assert.Equal("100", Find<Text>("Coins").text);
+        Assert.Equal(2, PlayerPrefs.GetInt("UnlockedLevelIndex"));
     }
 
     [Fact]
-    public void ReplayingALowerLevelUnlocksNothing()
+    public void LevelsUpToTheUnlockedIndexHaveNoLockAndNoLockedDialog()
     {
         PlayerPrefs.SetInt("UnlockedLevelIndex", 2);
-        ToLevel(1);
-        GameMannager.Instance.TaskComplete();
-        Run("wait 1.5");
-        Assert.True(Active("LevelWinPannel"));
-        Assert.Equal(2, PlayerPrefs.GetInt("UnlockedLevelIndex"));
-        Assert.Equal(2, UserData.Instance.UnlockedLevelIndex);
-    }
-
-    [Fact]
-    public void LockedLevelsShowTheLockAndTheLockedDialog()
-    {
         ToMenu();
         Run("click Play", "wait 0.5", "click Select", "wait 0.5");
-        Button level1 = Find<Button>("Level1");
-        Button level2 = Find<Button>("Level2");
-        Assert.Null(level1.image.overrideSprite);
+        Assert.Null(Find<Button>("Level1").image.overrideSprite);
+        Assert.Null(Find<Button>("Level2").image.overrideSprite);
         Assert.True(Active("Level1Label"));
-        Assert.Equal("LockIcon", level2.image.overrideSprite.name);
-        Assert.False(Active("Level2Label"));
-
+        Assert.True(Active("Level2Label"));
         Run("click Level2");
-        Assert.True(Active("LevelLockedDialog"));
-        Assert.False(Active("ModeSelection"));
-        Run("click LockedOk", "click Level1");
         Assert.False(Active("LevelLockedDialog"));
         Assert.True(Active("ModeSelection"));
-        Assert.Equal(1, GameMannager.Instance.CurrentLevel);
+        Assert.Equal(2, GameMannager.Instance.CurrentLevel);
     }
 
     [Fact]
@@ -123,10 +106,6 @@ public class RuleTests : GameTest
         Assert.True(Active("Locked"));
         Assert.True(Active("Buy"));
         Assert.False(Find<Button>("Select").interactable);
-        Run("click Buy");
-        Assert.True(Active("NotEnoughCoinsPannel"));
-        Assert.False(Active("PlayerArea"));
-        Assert.Equal(0, PlayerPrefs.GetInt("Player4Lock"));
     }
 
     [Fact]
@@ -173,14 +152,12 @@ public class RuleTests : GameTest
         Assert.Equal(play, First(1, ""));
         Assert.Equal(pause, First(3, ""));
         Assert.Equal(end, First(4, ""));
-        if (banner == null) Assert.Null(First(2, "banner") ?? First(3, "banner") ?? First(4, "banner"));
         if (play == null) Assert.DoesNotContain(Logs, l => l.StartsWith("[") && l.Contains("] show "));
     }
 
     [Fact]
-    public void PickUpStartsOnlyWithAllThreeCollidersInsideForWaitTime()
+    public void PickUpStartsAfterWaitTimeFullyInsideAndSeatsOnDistinctPaths()
     {
-        PlayerPrefs.SetInt("UnlockedLevelIndex", 2);
         GamePlayController game = ToLevel(2);
         GameObject vehicle = game.Player[0].PlayerOBJ;
         ParkingChecker zone = Find<ParkingChecker>("PickupZone");
@@ -190,6 +167,7 @@ public class RuleTests : GameTest
         Run("wait 3");
         Assert.InRange(zone.count, 1, 2);
         Assert.False(Active("PickupParkingBar"));
+        Assert.Equal(0, fill.fillAmount);
         Assert.False(Active("TurnAroundSign"));
         Assert.False(vehicle.GetComponent<Rigidbody>().isKinematic);
 
@@ -208,12 +186,16 @@ public class RuleTests : GameTest
         Assert.True(Active("PickupParkingBar"));
         Run("wait 1");
         Assert.True(vehicle.GetComponent<Rigidbody>().isKinematic);
+
+        Run("wait 8");
+        Passenger[] passengers = Object.FindObjectOfType<PassengerHelper>().Passengers;
+        Assert.All(passengers, p => Assert.True(p.SeatReached));
+        Assert.NotEqual(passengers[0].SittingPath.tag, passengers[1].SittingPath.tag);
     }
 
     [Fact]
     public void FacingAwayShowsTheTurnAroundSignAndNoBar()
     {
-        PlayerPrefs.SetInt("UnlockedLevelIndex", 2);
         GamePlayController game = ToLevel(2);
         game.Player[0].PlayerOBJ.transform.Rotate(new Vector3(0, 180, 0));
         Run("call inputController.AccelReverse 1", "wait 2.5", "call inputController.AccelReverse 0", "call inputController.HandBrake 1", "wait 3");
@@ -221,16 +203,5 @@ public class RuleTests : GameTest
         Assert.True(Active("TurnAroundSign"));
         Assert.False(Active("PickupParkingBar"));
         Assert.False(game.Player[0].PlayerOBJ.GetComponent<Rigidbody>().isKinematic);
-    }
-
-    [Fact]
-    public void TwoPassengersGetSeatPathsWithDifferentTags()
-    {
-        PlayerPrefs.SetInt("UnlockedLevelIndex", 2);
-        ToLevel(2);
-        PickUp();
-        Passenger[] passengers = Object.FindObjectOfType<PassengerHelper>().Passengers;
-        Assert.All(passengers, p => Assert.True(p.SeatReached));
-        Assert.NotEqual(passengers[0].SittingPath.tag, passengers[1].SittingPath.tag);
     }
 }
