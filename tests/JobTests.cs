@@ -233,7 +233,7 @@ public class JobTests : GameTest
         Rigidbody body = Find<Rigidbody>("Vehicle1");
         Run("call inputController.AccelForwardForEddy 1", "call inputController.Steer 1", "wait 1");
         Assert.True(body.transform.position.z > 2);
-        Assert.InRange(body.transform.eulerAngles.y, 10, 90);
+        Assert.InRange(body.transform.rotation.eulerAngles.y, 10, 90);
         Run("call inputController.HandBrake 1", "wait 1.5");
         Assert.Equal(Vector3.zero, body.velocity);
         Run("call inputController.HandBrake 0", "call inputController.AccelForwardForEddy 0", "call inputController.AccelReverse 1", "wait 1");
@@ -258,7 +258,12 @@ public class JobTests : GameTest
         Assert.True(body.isKinematic);
         Assert.Null(Find("PlayerControls"));
         Run("wait 6");
-        Assert.All(Object.FindObjectOfType<PassengerHelper>().Passengers, p => Assert.True(p.SeatReached));
+        Assert.All(Object.FindObjectOfType<PassengerHelper>().Passengers, p =>
+        {
+            Assert.True(p.SeatReached);
+            Assert.True(p.Obj.GetComponent<Animator>().GetBool("Sit"));
+            Assert.Equal(0.8f, p.Obj.GetComponent<Animator>().GetLayerWeight(1));
+        });
         Assert.Equal(1, GameMannager.Instance.Objectives);
         Assert.False(body.isKinematic);
         Assert.NotNull(Find("PlayerControls"));

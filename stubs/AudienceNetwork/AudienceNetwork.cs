@@ -12,7 +12,7 @@ namespace AudienceNetwork
 
     public enum AdSize { BANNER_HEIGHT_50 }
 
-    public enum AdPosition { TOP, BOTTOM, CUSTOM }
+    public enum AdPosition { TOP }
 
     public class AdView(string placementId, AdSize size)
     {

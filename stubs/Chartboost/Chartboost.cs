@@ -4,7 +4,7 @@ using AdStandIns;
 
 namespace ChartboostSDK
 {
-    public enum CBImpressionError { NoAdFound, Internal }
+    public enum CBImpressionError { NoAdFound }
 
     public class CBLocation(string name)
     {

@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public record struct Vector2(float x, float y)
     {
-        public static Vector2 zero => new Vector2(0, 0);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
     }
@@ -103,8 +102,6 @@ namespace UnityEngine
         public static float Sqrt(float f) => (float)System.Math.Sqrt(f);
         public static float Abs(float f) => System.Math.Abs(f);
         public static float Sign(float f) => f >= 0 ? 1 : -1;
-        public static float Min(float a, float b) => System.Math.Min(a, b);
-        public static float Max(float a, float b) => System.Math.Max(a, b);
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static float Clamp01(float value) => Clamp(value, 0, 1);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
@@ -114,6 +111,5 @@ namespace UnityEngine
     {
         internal static System.Random source = new System.Random();
         public static int Range(int min, int max) => max <= min ? min : source.Next(min, max);
-        public static float Range(float min, float max) => min + (float)source.NextDouble() * (max - min);
     }
 }
