@@ -59,7 +59,17 @@ public static class Program
             return;
         }
         object[] values = method.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
-        object result = method.Invoke(script, values);
+        object result;
+        try
+        {
+            result = method.Invoke(script, values);
+        }
+        catch (TargetInvocationException e)
+        {
+            // As in Unity, a script's exception is logged and the game goes on.
+            Debug.LogException(e.InnerException);
+            return;
+        }
         if (result is IEnumerator routine) script.StartCoroutine(routine);
         else if (method.ReturnType != typeof(void)) output.WriteLine("= " + result);
     }

@@ -34,6 +34,8 @@ public class JobTests : GameTest
         Assert.Null(Find("GDPRDialog"));
         Assert.Equal(0, PlayerPrefs.GetInt("GDPRPolicy"));
         Assert.Contains("[UnityAds] metadata gdpr [consent, false]", Logs);
+        Assert.Contains("[AppLovin] user consent false", Logs);
+        Assert.Contains("[Chartboost] restrict data collection True", Logs);
         Assert.Contains("[AdMob] load interstitial", Logs);
 
         Logs.Clear();
