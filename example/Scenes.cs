@@ -241,7 +241,7 @@ public static class Scenes
         Game_UIElements e = game.Game_Elements = new Game_UIElements();
         e.Coins = Label("Coins", ui, "");
         e.Timer = Panel("Timer", ui);
-        e.Timer_txt = Label("TimerText", e.Timer.transform, "");
+        e.Timer_txt = Label("TimerText", e.Timer.transform, "--:--");
         e.MainInstructionObj = Panel("MainInstruction", ui, false);
         e.MainInstructionText = Label("MainInstructionText", e.MainInstructionObj.transform, "");
         e.InstructionText = Label("Instruction", ui, "");
