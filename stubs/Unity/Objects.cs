@@ -88,7 +88,7 @@ namespace UnityEngine
         {
             foreach (MonoBehaviour script in components.OfType<MonoBehaviour>().ToList())
             {
-                Engine.Send(script, methodName, value);
+                Engine.Call(script, methodName, value);
             }
         }
 

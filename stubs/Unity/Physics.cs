@@ -119,14 +119,16 @@ namespace UnityEngine
                 body.transform.position += body.velocity * dt;
             }
             List<Collider> all = Colliders();
+            // Each collider's box and body, once a step rather than once a pair.
+            Bounds[] boxes = all.Select(c => c.bounds).ToArray();
+            Rigidbody[] bodies = all.Select(c => c.attachedRigidbody).ToArray();
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < all.Count; i++)
             {
                 for (int j = i + 1; j < all.Count; j++)
                 {
                     Collider a = all[i], b = all[j];
-                    Rigidbody bodyA = a.attachedRigidbody;
-                    if (a.gameObject == b.gameObject || (bodyA != null && bodyA == b.attachedRigidbody) || !a.bounds.Intersects(b.bounds)) continue;
+                    if (a.gameObject == b.gameObject || (bodies[i] != null && bodies[i] == bodies[j]) || !boxes[i].Intersects(boxes[j])) continue;
                     now.Add((a, b));
                     if (contacts.Contains((a, b))) continue;
                     if (a.isTrigger || b.isTrigger) Tell(a, b, "OnTriggerEnter", b, a);
