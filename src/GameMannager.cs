@@ -32,25 +32,33 @@ public class GameMannager
         }
     }
 
+    /// <summary>
+    /// The scene's GamePlayController, which the objective events report to.
+    /// </summary>
+    static GamePlayController Running
+    {
+        get { return Object.FindObjectOfType<GamePlayController>(); }
+    }
+
     public void TaskComplete()
     {
         Objectives--;
-        Object.FindObjectOfType<GamePlayController>().OnLevelCheck(0);
+        Running.OnLevelCheck(0);
     }
 
     public void GameLoose(int reasonIndex)
     {
         GameStatus = "Loose";
-        Object.FindObjectOfType<GamePlayController>().OnLevelCheck(reasonIndex);
+        Running.OnLevelCheck(reasonIndex);
     }
 
     public void PauseTimer()
     {
-        Object.FindObjectOfType<GamePlayController>().TimerPaused = true;
+        Running.TimerPaused = true;
     }
 
     public void ResumeTimer()
     {
-        Object.FindObjectOfType<GamePlayController>().TimerPaused = false;
+        Running.TimerPaused = false;
     }
 }
