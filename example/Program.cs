@@ -19,6 +19,8 @@ public static class Program
         {
             Execute(line, Console.Out);
         }
+        // The app is closed: as on Unity's quit, the prefs are written.
+        PlayerPrefs.Save();
     }
 
     /// <summary>

@@ -17,6 +17,9 @@ public static class Scenes
 {
     public static readonly Action[] All = { Splash, MainMenu, VehicleSelection, LevelSelect, Gameplay };
 
+    // The scene controller's ClickSoundPlay, first in each of the scene's buttons' click lists.
+    static UnityAction clickSound;
+
     static GameObject Make(string name, Transform parent = null, bool active = true, params Type[] types)
     {
         GameObject go = new GameObject(name, types);
@@ -48,6 +51,7 @@ public static class Scenes
     {
         GameObject go = Make(name, parent, true, typeof(Image), typeof(Button));
         Label(name + "Label", go.transform, name);
+        if (clickSound != null) go.GetComponent<Button>().onClick.AddListener(clickSound);
         if (onClick != null) go.GetComponent<Button>().onClick.AddListener(onClick);
         return go.GetComponent<Button>();
     }
@@ -73,6 +77,7 @@ public static class Scenes
 
     static void Splash()
     {
+        clickSound = null;
         AdsManager ads = Add<AdsManager>("AdsManager");
         ads.rateUsLink = "https://store.example/apps/driving-game";
         ads.moreAppsLink = "https://store.example/developer/apps";
@@ -103,6 +108,7 @@ public static class Scenes
         Transform ui = menu.transform;
         menu.NextScene = 2;
         menu.ClickSound = Sound("ClickSound", ui);
+        clickSound = menu.ClickSoundPlay;
         menu.Buttons = Click("Buttons", ui, () => menu.ChangeControlType(0));
         menu.Accelo = Click("Accelo", ui, () => menu.ChangeControlType(1));
         menu.SteerWheel = Click("SteerWheel", ui, () => menu.ChangeControlType(2));
@@ -110,7 +116,7 @@ public static class Scenes
         Click("RateUs", ui, menu.RateUs);
         Click("MoreApps", ui, menu.MoreApps);
         Click("Privacy", ui, () => AdsManager.instance.PrivacyPolicy());
-        Click("FreeCoinsVideo", ui, () => AdsManager.instance.ShowRewardedVideo());
+        Click("RewardedVideo", ui, () => AdsManager.instance.ShowRewardedVideo());
         Click("Sponsored", ui, () => AdsManager.instance.ShowNativeAd_FB());
         menu.ExitPannel = Panel("ExitPannel", ui, false);
         Click("ExitYes", menu.ExitPannel.transform, menu.ExitButton);
@@ -124,6 +130,7 @@ public static class Scenes
         StoreWindow store = Panel("StoreWindow", ui).AddComponent<StoreWindow>();
         store.itemIds = new[] { "unlock_all" };
         store.itemValues = new[] { 100000 };
+        store.CashPreferenceName = "Coins";
         store.CashText = Label("Cash", store.transform, "");
     }
 
@@ -144,6 +151,7 @@ public static class Scenes
         selection.previousScene = 1;
         selection.lerpSpeed = 3;
         selection.clickSound = Sound("ClickSound", ui);
+        clickSound = selection.ClickSoundPlay;
         SelectionElements e = selection.SelectionUI = new SelectionElements();
         e.LoadingScreen = Panel("LoadingScreen", ui);
         e.fillbar = Add<Slider>("LoadingBar", e.LoadingScreen.transform);
@@ -200,6 +208,7 @@ public static class Scenes
         levels.Locked = true;
         levels.playableLevels = 2;
         levels.clickSound = Sound("ClickSound", ui);
+        clickSound = levels.ClickSoundPlay;
         levels.LoadingScreen = Panel("LoadingScreen", ui);
         levels.fillBar = Add<Slider>("LoadingBar", levels.LoadingScreen.transform);
         levels.LevelPannel = Panel("LevelPannel", ui);
@@ -233,6 +242,7 @@ public static class Scenes
         game.cameraController = Add<VehicleCameraController>("MainCamera");
         Transform ui = Make("Canvas").transform;
         game.clickSound = Sound("ClickSound", ui);
+        clickSound = game.ClickSoundPlay;
         game.TimerSound = Sound("TimerSound", ui).GetComponent<AudioSource>();
         game.FaderImage = Add<Image>("Fader", ui);
         game.FaderAnim = game.FaderImage.gameObject.AddComponent<Animator>();
@@ -305,14 +315,18 @@ public static class Scenes
         }).ToArray();
 
         game.TrafficObj = Make("Traffic");
-        Box("TrafficCar", game.TrafficObj.transform, new Vector3(4, 0, 25), new Vector3(2, 1.5f, 4), true, typeof(Rigidbody), typeof(NavMeshAgent), typeof(navMove));
+        Box("TrafficCar", game.TrafficObj.transform, new Vector3(3, 0, 28.5f), new Vector3(2, 1.5f, 4), true, typeof(Rigidbody), typeof(NavMeshAgent), typeof(navMove));
 
         GroundMaterialManager ground = Add<GroundMaterialManager>("GroundMaterials");
+        PhysicMaterial asphalt = new PhysicMaterial { name = "Asphalt" }, grass = new PhysicMaterial { name = "Grass" };
         ground.groundMaterials = new[]
         {
-            new GroundMaterial { physicMaterial = new PhysicMaterial { name = "Asphalt" }, marksRenderer = ground.gameObject.AddComponent<TireMarksRenderer>(), particleEmitter = ground.gameObject.AddComponent<TireParticleEmitter>() },
-            new GroundMaterial { physicMaterial = new PhysicMaterial { name = "Grass" }, surfaceType = GroundMaterial.SurfaceType.Soft, grip = 0.7f, drag = 0.6f }
+            new GroundMaterial { physicMaterial = asphalt, marksRenderer = ground.gameObject.AddComponent<TireMarksRenderer>(), particleEmitter = ground.gameObject.AddComponent<TireParticleEmitter>() },
+            new GroundMaterial { physicMaterial = grass, surfaceType = GroundMaterial.SurfaceType.Soft, grip = 0.7f, drag = 0.6f }
         };
+        // The grounds the entries name, below the levels' triggers: a road, grass on its right.
+        Box("Road", null, new Vector3(0, -2.5f, 50), new Vector3(8, 0.4f, 110), false).GetComponent<BoxCollider>().sharedMaterial = asphalt;
+        Box("Grass", null, new Vector3(14, -2.5f, 50), new Vector3(20, 0.4f, 110), false).GetComponent<BoxCollider>().sharedMaterial = grass;
 
         Transform spawn = Make("SpawnPoint").transform;
         game.Levels = new[] { DriveLevel(spawn, ui), TaxiLevel(spawn, ui, game) };
@@ -405,8 +419,10 @@ public static class Scenes
         Passenger[] passengers = Enumerable.Range(1, 2).Select(i =>
         {
             Passenger passenger = (Passenger)Activator.CreateInstance(typeof(Passenger), true);
-            passenger.Obj = Box("Passenger" + i, level.transform, new Vector3(6, 0, 28 + 3 * i), new Vector3(0.5f, 1.8f, 0.5f), false, typeof(Animator), typeof(splineMove));
+            passenger.Obj = Box("Passenger" + i, level.transform, new Vector3(6, 0, 28 + 3 * i), new Vector3(0.5f, 1.8f, 0.5f), false, typeof(Animator), typeof(splineMove), typeof(Rigidbody));
             passenger.Obj.tag = "Passenger";
+            // A body of its own, moved by its walker, so that its seat path's triggers meet it in the vehicle.
+            passenger.Obj.GetComponent<Rigidbody>().isKinematic = true;
             passenger.Obj.GetComponent<splineMove>().speed = 1.5f;
             return passenger;
         }).ToArray();

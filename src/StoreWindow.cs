@@ -26,6 +26,8 @@ public class StoreWindow : MonoBehaviour
             if (itemId == itemIds[i])
             {
                 PlayerPrefs.SetInt(CashPreferenceName, PlayerPrefs.GetInt(CashPreferenceName) + itemValues[i]);
+                // UserData keeps the game's coins in memory: read again, so the credit is not overwritten.
+                UserData.Instance.LoadProgress();
                 CashText.text = PlayerPrefs.GetInt(CashPreferenceName).ToString();
                 break;
             }

@@ -50,13 +50,15 @@ public class JobTests : GameTest
     {
         ToMenu();
         Assert.Contains("[AudienceNetwork] show banner TOP", Logs);
-        Run("click Sponsored", "click FreeCoinsVideo");
+        Run("click Sponsored", "click RewardedVideo");
         Assert.True(NativeAdScene.instance.adShown);
         Assert.Contains("[AppLovin] show rewarded", Logs);
         Assert.True(Logs.LastIndexOf("[AppLovin] load rewarded") > Logs.IndexOf("[AppLovin] show rewarded"));
 
+        Run("click Play", "wait 0.5", "click Back", "wait 0.5");
         ToLevel(1, inMenu: true);
-        Assert.Contains("[AudienceNetwork] show interstitial", Logs);
+        Assert.Equal(2, Logs.FindAll(l => l == "[AudienceNetwork] show interstitial").Count);
+        Assert.DoesNotContain("[AdMob] show interstitial", Logs);
         Assert.True(Logs.LastIndexOf("[AppLovin] load interstitial") > Logs.IndexOf("[AppLovin] show interstitial"));
         Assert.Contains("[AudienceNetwork] dispose banner", Logs);
         Run("key Escape");
@@ -80,17 +82,19 @@ public class JobTests : GameTest
     [Fact]
     public void MainMenu_SavesAndHighlightsControlTypeAndBackOpensExit()
     {
-        ToMenu();
+        Run("wait 3.5");
         Assert.Equal("Buttons", EventSystem.current.currentSelectedGameObject.name);
         Run("click SteerWheel");
+        Assert.True(Find<AudioSource>("ClickSound").isPlaying);
         Assert.Equal(2, PlayerPrefs.GetInt("ControlType"));
         Assert.Equal("SteerWheel", EventSystem.current.currentSelectedGameObject.name);
         Run("key Escape");
         Assert.NotNull(Find("ExitPannel"));
         Run("click ExitNo");
         Assert.Null(Find("ExitPannel"));
-        Run("key Escape", "click ExitYes");
+        Run("click Agree", "key Escape", "click ExitYes");
         Assert.True(Engine.QuitRequested);
+        Assert.Contains("GDPRPolicy=1", System.IO.File.ReadAllLines("PlayerPrefs.txt"));
     }
 
     [Fact]
@@ -278,8 +282,11 @@ public class JobTests : GameTest
         ToLevel(2);
         PickUp();
         Drive(1, 4.5f);
-        Run("wait 11");
         PassengerHelper helper = Object.FindObjectOfType<PassengerHelper>();
+        Vector3 vehicle = Find("Vehicle1").transform.position;
+        Assert.True(vehicle.z > 70);
+        Assert.All(helper.Passengers, p => Assert.InRange(Vector3.Distance(p.Obj.transform.position, vehicle), 0, 1));
+        Run("wait 11");
         Assert.All(helper.Passengers, p => Assert.True(p.DropEndReached));
         Assert.All(helper.Passengers, p => Assert.Same(helper.transform, p.Obj.transform.parent));
         Assert.Equal(0, GameMannager.Instance.Objectives);
@@ -313,8 +320,11 @@ public class JobTests : GameTest
         Assert.Null(Find("RemoveAds"));
         Assert.Null(Find("UnlockAll"));
         Assert.Contains("[AdMob] destroy interstitial", Logs);
-        Assert.Equal(100000, PlayerPrefs.GetInt("Cash"));
         Assert.Equal("100000", Find<Text>("Cash").text);
+        Run("click Play", "wait 0.5");
+        Assert.Equal("100000", Find<Text>("Coins").text);
+        Run("click Next", "click Next", "click Buy");
+        Assert.Equal(99500, PlayerPrefs.GetInt("Coins"));
     }
 
     [Fact]
@@ -342,6 +352,8 @@ public class JobTests : GameTest
     {
         ToLevel(1);
         GameObject traffic = Find("TrafficCar");
+        Assert.True(traffic.GetComponent<NavMeshAgent>().enabled);
+        Assert.Equal(Vector3.zero, traffic.GetComponent<Rigidbody>().velocity);
         Drive(1, 3, false);
         Assert.False(traffic.GetComponent<NavMeshAgent>().enabled);
         Assert.False(traffic.GetComponent<BoxCollider>().isTrigger);
@@ -349,13 +361,14 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void GroundMaterial_IsLookedUpByPhysicMaterial()
+    public void GroundMaterial_OfTheGroundUnderTheVehicleSetsItsDrive()
     {
-        UnityEngine.SceneManagement.SceneManager.LoadScene(4);
-        Engine.Frame();
-        EVP.GroundMaterialManager manager = Object.FindObjectOfType<EVP.GroundMaterialManager>();
-        EVP.GroundMaterial grass = manager.groundMaterials[1];
-        Assert.Same(grass, manager.GetGroundMaterial(grass.physicMaterial));
-        Assert.Null(manager.GetGroundMaterial(new PhysicMaterial()));
+        ToLevel(1);
+        Rigidbody body = Find<Rigidbody>("Vehicle1");
+        Drive(1, 1.5f, false);
+        float roadSpeed = body.velocity.magnitude;
+        Run("call inputController.Steer 1", "wait 1", "call inputController.Steer 0", "wait 2");
+        Assert.True(body.transform.position.x > 5);
+        Assert.InRange(body.velocity.magnitude, 0, roadSpeed * 0.75f);
     }
 }

@@ -1,5 +1,7 @@
-// Stand-in for the Audience Network Unity SDK and its NativeAdScene: no ad service, answers at once.
+// Stand-in for the Audience Network Unity SDK and its NativeAdScene: no ad service, answers at once;
+// an interstitial is closed a frame after it shows.
 #pragma warning disable 9113
+using System.Collections;
 using UnityEngine;
 using AdStandIns;
 
@@ -63,9 +65,12 @@ namespace AudienceNetwork
         public FBInterstitialAdBridgeCallback InterstitialAdDidLoad, InterstitialAdWillLogImpression, InterstitialAdDidClick, interstitialAdDidClose, interstitialAdActivityDestroyed;
         public FBInterstitialAdBridgeErrorCallback InterstitialAdDidFailWithError;
         bool loaded;
+        MonoBehaviour bridge;
 
+        // Callbacks come through the registered object, as the SDK's do.
         public void Register(GameObject gameObject)
         {
+            bridge = gameObject.GetComponent<MonoBehaviour>();
         }
 
         public void LoadAd()
@@ -90,8 +95,15 @@ namespace AudienceNetwork
             loaded = false;
             AdFill.Log("AudienceNetwork", "show interstitial");
             InterstitialAdWillLogImpression?.Invoke();
-            interstitialAdDidClose?.Invoke();
+            bridge.StartCoroutine(CloseLater());
             return true;
+        }
+
+        // The player closes the ad on a later frame.
+        IEnumerator CloseLater()
+        {
+            yield return null;
+            interstitialAdDidClose?.Invoke();
         }
 
         public void Dispose()

@@ -17,28 +17,26 @@ namespace SWS
         public UnityEvent movementEndEvent = new UnityEvent();
         int next;
         bool moving, paused;
-        float stopIn;
 
         public void StartMove()
         {
             Transform[] w = pathContainer.waypoints;
+            // The walker stays with its path from here on, and moves with it (a seat path with its vehicle).
+            transform.parent = pathContainer.transform;
             next = reverse ? w.Length - 1 : 0;
             if (!moveToPath) transform.position = w[next].position;
             moving = true;
             paused = false;
-            stopIn = 0f;
         }
 
         public void Pause(float seconds = 0f)
         {
-            stopIn = seconds;
-            paused = seconds <= 0f;
+            paused = true;
         }
 
         public void Resume()
         {
             paused = false;
-            stopIn = 0f;
         }
 
         public void ChangeSpeed(float value)
@@ -49,11 +47,6 @@ namespace SWS
         void Update()
         {
             if (!moving || paused) return;
-            if (stopIn > 0f && (stopIn -= Time.deltaTime) <= 0f)
-            {
-                paused = true;
-                return;
-            }
             Transform[] w = pathContainer.waypoints;
             float step = speed * Time.deltaTime;
             while (moving)

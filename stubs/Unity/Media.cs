@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): sound, animation and looks. Nothing is played or
-// drawn; each records its state so it can be read back.
+// drawn; each records its state so it can be read back, and a sound's Play is logged.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -7,7 +7,11 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
+        public void Play()
+        {
+            Debug.Log("AudioSource.Play " + name);
+            isPlaying = true;
+        }
         public void Stop() => isPlaying = false;
     }
 

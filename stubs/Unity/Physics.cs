@@ -21,6 +21,7 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public bool isTrigger;
+        public PhysicMaterial sharedMaterial;
         public Rigidbody attachedRigidbody
         {
             get
@@ -58,8 +59,6 @@ namespace UnityEngine
 
     public class Collision
     {
-        public Collider collider { get; internal set; }
-        public GameObject gameObject => collider.gameObject;
     }
 
     public enum ForceMode
@@ -132,7 +131,7 @@ namespace UnityEngine
                     now.Add((a, b));
                     if (contacts.Contains((a, b))) continue;
                     if (a.isTrigger || b.isTrigger) Tell(a, b, "OnTriggerEnter", b, a);
-                    else Tell(a, b, "OnCollisionEnter", new Collision { collider = b }, new Collision { collider = a });
+                    else Tell(a, b, "OnCollisionEnter", new Collision(), new Collision());
                 }
             }
             foreach ((Collider a, Collider b) in contacts.Where(p => !now.Contains(p)))
