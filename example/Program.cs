@@ -24,7 +24,7 @@ public static class Program
     }
 
     /// <summary>
-    /// call Type.Method [args] | click Name | wait Seconds | key KeyCode | screen
+    /// call Type.Method [args] | click Name | wait Seconds | key KeyCode [Frames] | screen
     /// </summary>
     public static void Execute(string line, TextWriter output)
     {
@@ -37,8 +37,12 @@ public static class Program
             case "click": Click(words[1], output); break;
             case "wait": Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
             case "key":
-                Engine.Press(Enum.Parse<KeyCode>(words[1]));
-                Engine.Frame();
+                for (int i = 0; i < (words.Length > 2 ? int.Parse(words[2]) : 1); i++)
+                {
+                    Engine.Press(Enum.Parse<KeyCode>(words[1]));
+                    Engine.Frame();
+                }
+                Engine.Release();
                 break;
             case "screen": Screen(output); break;
             default: output.WriteLine("unknown command: " + words[0]); break;
@@ -78,13 +82,26 @@ public static class Program
 
     static void Click(string name, TextWriter output)
     {
-        Button button = GameObject.Find(name)?.GetComponent<Button>();
-        if (button == null || !button.isActiveAndEnabled || !button.interactable)
+        // As Unity's raycast: the first active button of that name that no canvas group above it
+        // hides from touches or makes non-interactable.
+        Button button = Engine.Objects.Where(go => go.name == name && go.activeInHierarchy).Select(go => go.GetComponent<Button>())
+            .FirstOrDefault(b => b != null && b.isActiveAndEnabled && b.interactable && !Blocked(b.transform));
+        if (button == null)
         {
             output.WriteLine("no active, interactable button " + name);
             return;
         }
         button.onClick.Invoke();
+    }
+
+    static bool Blocked(Transform transform)
+    {
+        for (; transform != null; transform = transform.parent)
+        {
+            CanvasGroup group = transform.GetComponent<CanvasGroup>();
+            if (group != null && (!group.blocksRaycasts || !group.interactable)) return true;
+        }
+        return false;
     }
 
     /// <summary>

@@ -88,6 +88,11 @@ public static class Scenes
         ads.UnityAd_AndroidId = "unity-game";
         ads.FB_Banner_AndroidID = "fb-banner";
         ads.FB_Interstitial_AndroidID = "fb-interstitial";
+        ads.BannerIOSId = "admob-banner-ios";
+        ads.InterstitialIOSId = "admob-interstitial-ios";
+        ads.UnityAd_IOSId = "unity-game-ios";
+        ads.FB_Banner_IOSID = "fb-banner-ios";
+        ads.FB_Interstitial_IOSID = "fb-interstitial-ios";
         ads.GDPRDialoge = Panel("GDPRDialog", ads.transform);
         Click("Agree", ads.GDPRDialoge.transform, () => ads.SetGDPRActivation(true));
         Click("Disagree", ads.GDPRDialoge.transform, () => ads.SetGDPRActivation(false));
@@ -289,8 +294,6 @@ public static class Scenes
         input.BrakeButtonPos = Make("BrakeButtonSlot", controls, true, typeof(RectTransform));
         input.BrakeAcceloPos = Make("BrakeAcceleratorSlot", controls, true, typeof(RectTransform));
         input.Brake = Make("Brake", controls, true, typeof(RectTransform));
-        Click("Lights", controls, input.flashLight);
-        Click("Horn", controls, input.PlayHorn);
         Click("Pause", controls, () =>
         {
             game.PauseGame();
@@ -308,10 +311,13 @@ public static class Scenes
             bigMap.SetActive(false);
             game.ResumeGame();
         });
-        game.Player = Enumerable.Range(1, 4).Select(i => new Players_Obj_Controls
+        game.Player = Enumerable.Range(1, 4).Select(i =>
         {
-            PlayerOBJ = Vehicle(i),
-            PlayerControls = Make("Controls" + i, controls, true, typeof(CanvasGroup)).GetComponent<CanvasGroup>()
+            // Each vehicle's control group holds its own lights and horn buttons.
+            CanvasGroup group = Make("Controls" + i, controls, true, typeof(CanvasGroup)).GetComponent<CanvasGroup>();
+            Click("Lights", group.transform, input.flashLight);
+            Click("Horn", group.transform, input.PlayHorn);
+            return new Players_Obj_Controls { PlayerOBJ = Vehicle(i), PlayerControls = group };
         }).ToArray();
 
         game.TrafficObj = Make("Traffic");

@@ -153,7 +153,7 @@ public class AdsManager : MonoBehaviour
 
         if (PlayerPrefs.GetInt("remove_ads") != 1)
         {
-            adView_FBbanner = new AudienceNetwork.AdView(FB_Banner_AndroidID, AudienceNetwork.AdSize.BANNER_HEIGHT_50);
+            adView_FBbanner = new AudienceNetwork.AdView(Application.platform == RuntimePlatform.IPhonePlayer ? FB_Banner_IOSID : FB_Banner_AndroidID, AudienceNetwork.AdSize.BANNER_HEIGHT_50);
             adView_FBbanner.Register(base.gameObject);
 
             //set delegates for callback
@@ -167,6 +167,7 @@ public class AdsManager : MonoBehaviour
             adView_FBbanner.AdViewDidFailWithError = new FBAdViewBridgeErrorCallback(delegate (string error)
             {
                 Debug.Log("Banner failed to load with error: " + error);
+                adView_FBbanner.Dispose();
                 adView_FBbanner = null;
                 RequestBanner();
 
@@ -191,7 +192,7 @@ public class AdsManager : MonoBehaviour
         if (PlayerPrefs.GetInt("remove_ads") != 1)
         {
             Debug.Log("Loading interstitial ad...");
-            interstitialAd_FB = new AudienceNetwork.InterstitialAd(FB_Interstitial_AndroidID);
+            interstitialAd_FB = new AudienceNetwork.InterstitialAd(Application.platform == RuntimePlatform.IPhonePlayer ? FB_Interstitial_IOSID : FB_Interstitial_AndroidID);
 
             interstitialAd_FB.Register(base.gameObject);
 
@@ -252,6 +253,10 @@ public class AdsManager : MonoBehaviour
             }
             else
             {
+                if (interstitialAd_FB != null)
+                {
+                    interstitialAd_FB.Dispose();
+                }
                 LoadInterstitial_FB();
                 ShowInterstitial();
             }
@@ -290,7 +295,7 @@ public class AdsManager : MonoBehaviour
     {
         if (PlayerPrefs.GetInt("remove_ads") != 1)
         {
-            Advertisement.Initialize(UnityAd_AndroidId);
+            Advertisement.Initialize(Application.platform == RuntimePlatform.IPhonePlayer ? UnityAd_IOSId : UnityAd_AndroidId);
         }
     }
     public void ShowUnityAd()
@@ -469,7 +474,7 @@ public class AdsManager : MonoBehaviour
         }
         else
         {
-            adunitId = BannerAndroidId;
+            adunitId = Application.platform == RuntimePlatform.IPhonePlayer ? BannerIOSId : BannerAndroidId;
         }
 
         if (bannerView == null)
@@ -502,9 +507,13 @@ public class AdsManager : MonoBehaviour
         }
         else
         {
-            adUnitId = InterstitialAndroidId;
+            adUnitId = Application.platform == RuntimePlatform.IPhonePlayer ? InterstitialIOSId : InterstitialAndroidId;
         }
 
+        if (interstitial != null)
+        {
+            interstitial.Destroy();
+        }
         interstitial = new GoogleMobileAds.Api.InterstitialAd(adUnitId);
         interstitial.OnAdLoaded += HandleOnAdLoaded;
         interstitial.OnAdFailedToLoad += HandleOnAdFailedToLoad;

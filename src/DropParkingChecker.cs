@@ -134,9 +134,9 @@ public class DropParkingChecker : MonoBehaviour
         
         TimerStatus = true;
         leftTime += Time.deltaTime;
-        // The bar is eased visually; completion depends only on leftTime reaching WaitTime
-        // seconds.
-        fillBar.fillAmount = Mathf.Lerp(fillBar.fillAmount, 1, WaitTime * Time.deltaTime);
+        // The bar shows the share of the WaitTime seconds passed; completion is leftTime
+        // reaching them.
+        fillBar.fillAmount = leftTime / WaitTime;
         if (leftTime >= WaitTime)
         {
             TimePassed = true;

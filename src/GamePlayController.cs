@@ -150,7 +150,7 @@ public class GamePlayController : MonoBehaviour
             DirectionalLight.SetActive(false);
             RenderSettings.ambientSkyColor = new Color(0.48f, 0.48f, 0.38f);
             RenderSettings.skybox = NightSkyBox;
-            Player[GameMannager.Instance.CurrentPlayer - 1].PlayerOBJ.GetComponent<VehicleController>().HeadLight.SetActive(true);
+            PlayerMain.GetComponent<VehicleController>().HeadLight.SetActive(true);
         }
         AdsManager.instance.HideBanner();
     }
@@ -181,7 +181,7 @@ public class GamePlayController : MonoBehaviour
             Application.platform == RuntimePlatform.Android)
         {
             // Escape is the Android back button; it is ignored once the level is lost.
-            if (Input.GetKey(KeyCode.Escape) || Input.GetKeyDown(KeyCode.Escape))
+            if (Input.GetKeyDown(KeyCode.Escape))
             {
                 if (GameMannager.Instance.GameStatus != "Loose")
                 {
@@ -361,7 +361,7 @@ public class GamePlayController : MonoBehaviour
             {
                 Player[i].PlayerControls.alpha = 1;
                 Player[i].PlayerControls.interactable = true;
-                Player[i].PlayerControls.blocksRaycasts = false;
+                Player[i].PlayerControls.blocksRaycasts = true;
             }
         }
     }

@@ -53,7 +53,7 @@ public class LevelSelection : MonoBehaviour
         if (Application.platform == RuntimePlatform.IPhonePlayer ||
             Application.platform == RuntimePlatform.Android)
         {
-            if (Input.GetKey(KeyCode.Escape) || Input.GetKeyDown(KeyCode.Escape))
+            if (Input.GetKeyDown(KeyCode.Escape))
             {
                 // Starts LoadSceneAsync; Update then drives the fill bar from async.
                 StartCoroutine(LevelStart(previousScene));

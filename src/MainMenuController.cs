@@ -37,7 +37,7 @@ public class MainMenuController : MonoBehaviour
             Application.platform == RuntimePlatform.Android)
         {
             // The Android back button opens the exit panel instead of quitting.
-            if (Input.GetKey(KeyCode.Escape) || Input.GetKeyDown(KeyCode.Escape))
+            if (Input.GetKeyDown(KeyCode.Escape))
             {
                 ExitPannel.SetActive(true);
             }

@@ -120,7 +120,7 @@ public class ParkingChecker : MonoBehaviour
     {
         TimerStatus = true;
         leftTime += Time.deltaTime;
-        fillBar.fillAmount = Mathf.Lerp(fillBar.fillAmount, 1, WaitTime * Time.deltaTime);
+        fillBar.fillAmount = leftTime / WaitTime;
         if (leftTime >= WaitTime)
         {
             TimePassed = true;

@@ -59,7 +59,7 @@ public class PlayerSelection : MonoBehaviour
         // Escape is the hardware back button on Android, so this only runs on mobile players.
         if(Application.platform==RuntimePlatform.Android || Application.platform==RuntimePlatform.IPhonePlayer)
           {
-              if (Input.GetKey(KeyCode.Escape) || Input.GetKeyDown(KeyCode.Escape))
+              if (Input.GetKeyDown(KeyCode.Escape))
               {
                   SelectionUI.LoadingScreen.SetActive(true);
                   SelectionUI.ShowPlayerArea.SetActive(false);
@@ -71,7 +71,7 @@ public class PlayerSelection : MonoBehaviour
             SelectionUI.fillbar.value = async.progress;
             // LoadSceneAsync reports at most 0.9 until activation, so the bar would otherwise
             // never reach full.
-            if (async.progress > 0.9f)
+            if (async.progress >= 0.9f)
             {
                 SelectionUI.fillbar.value = 1;
             }

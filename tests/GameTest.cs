@@ -22,6 +22,8 @@ public abstract class GameTest : IDisposable
         PlayerPrefs.DeleteAll();
         AdFill.AdMob = AdFill.AudienceNetwork = AdFill.Chartboost = AdFill.AppLovin = AdFill.UnityAds = true;
         typeof(GameMannager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        // A new start of the app has no ads left from an earlier test.
+        foreach (FieldInfo ad in typeof(AdsManager).GetFields(BindingFlags.NonPublic | BindingFlags.Static)) ad.SetValue(null, null);
         Application.logMessageReceived += Record;
         Engine.Start(Scenes.All);
     }

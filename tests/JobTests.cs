@@ -1,3 +1,4 @@
+using AdStandIns;
 using AudienceNetwork;
 using EVP;
 using UnityEngine;
@@ -29,20 +30,20 @@ public class JobTests : GameTest
     {
         Run("wait 0.1");
         Assert.NotNull(Find("GDPRDialog"));
-        Assert.DoesNotContain("[AdMob] load interstitial", Logs);
+        Assert.DoesNotContain("[AdMob] load interstitial admob-interstitial", Logs);
         Run("click Disagree");
         Assert.Null(Find("GDPRDialog"));
         Assert.Equal(0, PlayerPrefs.GetInt("GDPRPolicy"));
         Assert.Contains("[UnityAds] metadata gdpr [consent, false]", Logs);
         Assert.Contains("[AppLovin] user consent false", Logs);
         Assert.Contains("[Chartboost] restrict data collection True", Logs);
-        Assert.Contains("[AdMob] load interstitial", Logs);
+        Assert.Contains("[AdMob] load interstitial admob-interstitial", Logs);
 
         Logs.Clear();
         Engine.Start(Scenes.All);
         Run("wait 0.1");
         Assert.Null(Find("GDPRDialog"));
-        Assert.Contains("[AdMob] load interstitial", Logs);
+        Assert.Contains("[AdMob] load interstitial admob-interstitial", Logs);
     }
 
     [Fact]
@@ -67,6 +68,15 @@ public class JobTests : GameTest
         Drive(1, 6, false);
         Run("wait 2");
         Assert.Contains("[UnityAds] show video", Logs);
+
+        // On an iPhone each network gets its iOS id; the AdMob banner stands in for a failed one.
+        Engine.Platform = RuntimePlatform.IPhonePlayer;
+        AdFill.AudienceNetwork = false;
+        Run("call AdsManager.InitAllAds");
+        foreach (string load in new[] { "[AudienceNetwork] load banner fb-banner-ios", "[AdMob] load banner admob-banner-ios", "[AdMob] load interstitial admob-interstitial-ios", "[UnityAds] initialize unity-game-ios", "[AudienceNetwork] load interstitial fb-interstitial-ios" })
+        {
+            Assert.Contains(load, Logs);
+        }
     }
 
     [Fact]
@@ -127,7 +137,10 @@ public class JobTests : GameTest
     public void LevelSelection_LocksByProgressAndLoadsTheLevelInTheChosenMode()
     {
         ToMenu();
-        Run("click Play", "wait 0.5", "click Select", "wait 0.5");
+        Run("click Play", "wait 0.5", "click Select", "wait 0.5", "key Escape 20");
+        // A held back key goes back one screen, while it is still held.
+        Assert.Equal(2, Scene);
+        Run("click Select", "wait 0.5");
         Assert.Equal("LockIcon", Find<Button>("Level2").image.overrideSprite.name);
         Assert.Null(Find("Level2Label"));
         Run("click Level2");
@@ -197,7 +210,8 @@ public class JobTests : GameTest
     public void PauseMenu_PausesResumesRestartsAndLeaves()
     {
         GamePlayController game = ToLevel(1);
-        Run("key Escape");
+        Run("key Escape 3");
+        Assert.Single(Logs.FindAll(l => l == "[Chartboost] show interstitial Default"));
         Assert.NotNull(Find("PauseMenu"));
         Assert.Equal(0, Time.timeScale);
         Assert.Null(Find("EngineSound"));

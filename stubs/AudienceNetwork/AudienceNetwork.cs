@@ -33,7 +33,7 @@ namespace AudienceNetwork
 
         public void LoadAd()
         {
-            if (AdFill.Load("AudienceNetwork", "banner", AdFill.AudienceNetwork))
+            if (AdFill.Load("AudienceNetwork", "banner " + placementId, AdFill.AudienceNetwork))
             {
                 AdViewDidLoad?.Invoke();
             }
@@ -75,7 +75,7 @@ namespace AudienceNetwork
 
         public void LoadAd()
         {
-            loaded = AdFill.Load("AudienceNetwork", "interstitial", AdFill.AudienceNetwork);
+            loaded = AdFill.Load("AudienceNetwork", "interstitial " + placementId, AdFill.AudienceNetwork);
             if (loaded)
             {
                 InterstitialAdDidLoad?.Invoke();

@@ -36,7 +36,7 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            loaded = AdFill.Load("AdMob", "banner", AdFill.AdMob);
+            loaded = AdFill.Load("AdMob", "banner " + adUnitId, AdFill.AdMob);
         }
 
         public void Show()
@@ -67,7 +67,7 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            loaded = AdFill.Load("AdMob", "interstitial", AdFill.AdMob);
+            loaded = AdFill.Load("AdMob", "interstitial " + adUnitId, AdFill.AdMob);
             if (loaded)
             {
                 OnAdLoaded?.Invoke(this, EventArgs.Empty);

@@ -21,6 +21,7 @@ namespace UnityEngine.Advertisements
 
         public static void Initialize(string gameId)
         {
+            AdFill.Log("UnityAds", "initialize " + gameId);
             initialized = true;
         }
 
