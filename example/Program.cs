@@ -37,9 +37,11 @@ public static class Program
             case "click": Click(words[1], output); break;
             case "wait": Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
             case "key":
-                for (int i = 0; i < (words.Length > 2 ? int.Parse(words[2]) : 1); i++)
+                KeyCode key = Enum.Parse<KeyCode>(words[1]);
+                int frames = words.Length > 2 ? int.Parse(words[2]) : 1;
+                for (int i = 0; i < frames; i++)
                 {
-                    Engine.Press(Enum.Parse<KeyCode>(words[1]));
+                    Engine.Press(key);
                     Engine.Frame();
                 }
                 Engine.Release();
