@@ -71,7 +71,7 @@ public class AdsManager : MonoBehaviour
 
     void Awake()
     {
-        AdsManager.instance = this;
+        instance = this;
 
         DontDestroyOnLoad(gameObject);
 
@@ -154,11 +154,11 @@ public class AdsManager : MonoBehaviour
         if (PlayerPrefs.GetInt("remove_ads") != 1)
         {
             adView_FBbanner = new AudienceNetwork.AdView(Application.platform == RuntimePlatform.IPhonePlayer ? FB_Banner_IOSID : FB_Banner_AndroidID, AudienceNetwork.AdSize.BANNER_HEIGHT_50);
-            adView_FBbanner.Register(base.gameObject);
+            adView_FBbanner.Register(gameObject);
 
             //set delegates for callback
             adView_FBbanner.AdViewDidLoad =
-                (FBAdViewBridgeCallback)delegate ()
+                delegate ()
                 {
                     Debug.Log("Banner loaded.");
                     adView_FBbanner.Show(FB_BannerAdViewPosition);
@@ -194,7 +194,7 @@ public class AdsManager : MonoBehaviour
             Debug.Log("Loading interstitial ad...");
             interstitialAd_FB = new AudienceNetwork.InterstitialAd(Application.platform == RuntimePlatform.IPhonePlayer ? FB_Interstitial_IOSID : FB_Interstitial_AndroidID);
 
-            interstitialAd_FB.Register(base.gameObject);
+            interstitialAd_FB.Register(gameObject);
 
             //set delegates for callback
 
