@@ -424,7 +424,7 @@ public static class Scenes
         Click("FastSpeed", helper.AnimSpeedControl.transform, () => helper.AnimSpeed(2));
         Passenger[] passengers = Enumerable.Range(1, 2).Select(i =>
         {
-            Passenger passenger = (Passenger)Activator.CreateInstance(typeof(Passenger), true);
+            Passenger passenger = new Passenger();
             passenger.Obj = Box("Passenger" + i, level.transform, new Vector3(6, 0, 28 + 3 * i), new Vector3(0.5f, 1.8f, 0.5f), false, typeof(Animator), typeof(splineMove), typeof(Rigidbody));
             passenger.Obj.tag = "Passenger";
             // A body of its own, moved by its walker, so that its seat path's triggers meet it in the vehicle.

@@ -15,14 +15,6 @@ public class Passenger
     public GameObject SittingPath;
     public bool SeatReached;
     public bool DropEndReached;
-
-    private Passenger()
-    {
-        Obj = null;
-        SittingPath = null;
-        SeatReached = false;
-        DropEndReached = false;
-    }
 }
 
 /// <summary>
@@ -117,7 +109,6 @@ public class DropParkingChecker : MonoBehaviour
                 PassengerHelper.Passengers[i].Obj.GetComponent<SWS.splineMove>().reverse = true;
                 PassengerHelper.Passengers[i].Obj.GetComponent<SWS.splineMove>().StartMove();
             }
-            PassengerHelper.PreviousDirection = null;
             PassengerHelper.PreviousDirection = null;
             // Clears PassengerHelper's pick-up state so the next pick-up starts fresh.
             PassengerHelper.previous = -1;
