@@ -77,7 +77,7 @@ public class GamePlayController : MonoBehaviour
     public AudioSource TimerSound;
     int counter;
     int reward;
-    float TimePerct;
+    float wholeMinutesLeft;
 
     private void Start()
     {
@@ -563,10 +563,10 @@ public class GamePlayController : MonoBehaviour
 
     void CalculateRewardAmount(int index)
     {
-        // Whole minutes left, not a percentage: LevelTime 150 gives 2. Tiers match with MinTime
+        // Whole minutes left: LevelTime 150 gives 2. Tiers match with MinTime
         // and MaxTime inclusive, and every matching tier pays.
-        TimePerct = (int)(LevelTime / 60f);
-        if (TimePerct >= Levels[currentLevel - 1].LevelReward[index].MinTime && TimePerct <= Levels[currentLevel - 1].LevelReward[index].MaxTime)
+        wholeMinutesLeft = (int)(LevelTime / 60f);
+        if (wholeMinutesLeft >= Levels[currentLevel - 1].LevelReward[index].MinTime && wholeMinutesLeft <= Levels[currentLevel - 1].LevelReward[index].MaxTime)
         {
             for (int i = 0; i < Levels[currentLevel - 1].LevelReward[index].RewardInfo.Length; i++)
             {
