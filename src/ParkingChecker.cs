@@ -97,20 +97,20 @@ public class ParkingChecker : MonoBehaviour
 
 
         // Passes this zone's passenger array to PassengerHelper, which then drives the boarding.
-        PassengerHelper.GetComponent<PassengerHelper>().Passengers = P;
+        PassengerHelper.Passengers = P;
 
 
         for (int i = 0; i < P.Length; i++)
         {
-            PassengerHelper.GetComponent<PassengerHelper>().Passengers[i].Obj = P[i].Obj;
+            PassengerHelper.Passengers[i].Obj = P[i].Obj;
         }
 
-        PassengerHelper.GetComponent<PassengerHelper>().AllSittingPaths = SittingPaths;
-        PassengerHelper.GetComponent<PassengerHelper>().PickFromOneLocation = PickFrom1Location;
-        PassengerHelper.GetComponent<PassengerHelper>().gamePlayContrRef = gamePlayContRef;
+        PassengerHelper.AllSittingPaths = SittingPaths;
+        PassengerHelper.PickFromOneLocation = PickFrom1Location;
+        PassengerHelper.gamePlayContrRef = gamePlayContRef;
         // CaptainArived signals PassengerHelper that the vehicle is parked; the drop zone clears
         // it afterwards.
-        PassengerHelper.GetComponent<PassengerHelper>().CaptainArived = true;
+        PassengerHelper.CaptainArived = true;
         
         gameObject.SetActive(false);
 
