@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The rules the jobs rest on: finish-point order, the timer's loss, reward tiers, unlocking, level
+/// The rules the features rest on: finish-point order, the timer's loss, reward tiers, unlocking, level
 /// locks, vehicle purchase, save defaults, ad fall-backs, parking checks and seat assignment.
 /// </summary>
 public class RuleTests : GameTest

@@ -9,9 +9,9 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// One test a job of the design's list, played through the example's scenes.
+/// One test a feature, played through the example's scenes.
 /// </summary>
-public class JobTests : GameTest
+public class FeatureTests : GameTest
 {
     [Fact]
     public void Splash_WaitsThenLoadsTheMenuWithAProgressBar()
